@@ -7,11 +7,11 @@ namespace Milonit
 {
 	class Utils
 	{
-		public const string LOGO_FILENAME = "data\\logo.png";
-		public const string HEBREW_DB_FILENAME = "data\\hebrew.xls";
-		public const string ENGLISH_DB_FILENAME = "data\\english.xls";
-		public const string HELP_FILENAME = "data\\help.doc";
-		public const string LICENSE_FILENAME = "data\\license.doc";
+		public const string LOGO_FILENAME = "data/logo.png";
+		public const string HEBREW_DB_FILENAME = "data/hebrew.xls";
+		public const string ENGLISH_DB_FILENAME = "data/english.xls";
+		public const string HELP_FILENAME = "data/help.doc";
+		public const string LICENSE_FILENAME = "data/license.doc";
 
 		/// <summary>
 		/// {0} takes a file name from the data directory; the doubled braces in the formats below
