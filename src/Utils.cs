@@ -31,6 +31,8 @@ namespace Milonit
 			{
 				// Each call adds another listener and recreates output.txt, truncating any earlier
 				// log from this run.
+				// The earlier listeners are closed first, to free the file.
+				Trace.Close();
 				Trace.Listeners.Add(new TextWriterTraceListener(System.IO.File.CreateText("output.txt")));
 				Trace.WriteLine(ex);
 				Trace.Flush();
